@@ -94,17 +94,10 @@ public class Host
         levelManager.nextBtn = New("NextButton");
         levelManager.replyBtn = New("ReplayButton");
 
-        chaser = Make<ImmiManager>("Chaser", -4.5f);
-        chaser.gameObject.AddComponent<Animator>();
-        chaser.gameObject.AddComponent<CharacterController2D>();
+        chaser = Character<ImmiManager>("Chaser", -4.5f);
         chaser.immiDefPos = New("ChaserStart", -4.5f).transform;
 
-        player = Make<PlayerManager>("Runner");
-        player.gameObject.tag = "Player";
-        player.gameObject.AddComponent<Animator>();
-        player.gameObject.AddComponent<Renderer>();
-        player.gameObject.AddComponent<Collider2D>();
-        player.gameObject.AddComponent<CharacterController2D>();
+        player = Runner<PlayerManager>();
         player.playerDefPosition = New("RunnerStart").transform;
         player.playUI = New("PlayUI");
         player.pauseBtn = New("PauseButton");
@@ -136,16 +129,8 @@ public class Host
         var swipe = Make<SwipeManager>("SwipeManager");
         swipe.dragDistance = 100;
 
-        chaserDemo = Make<ImmiManagerDemo>("Chaser", -4.5f);
-        chaserDemo.gameObject.AddComponent<Animator>();
-        chaserDemo.gameObject.AddComponent<CharacterController2D>();
-
-        playerDemo = Make<PlayerManagerDemo>("Runner");
-        playerDemo.gameObject.tag = "Player";
-        playerDemo.gameObject.AddComponent<Animator>();
-        playerDemo.gameObject.AddComponent<Renderer>();
-        playerDemo.gameObject.AddComponent<Collider2D>();
-        playerDemo.gameObject.AddComponent<CharacterController2D>();
+        chaserDemo = Character<ImmiManagerDemo>("Chaser", -4.5f);
+        playerDemo = Runner<PlayerManagerDemo>();
         playerDemo.paused = false;
         playerDemo._animatorPanelScore = Make<Animator>("ScorePanel");
         playerDemo.pauseBtn = Make<Button>("PauseButton");
@@ -245,4 +230,23 @@ public class Host
     }
 
     private static T Make<T>(string name, float x = 0) where T : Component, new() => New(name, x).AddComponent<T>();
+
+    // A character's script with its Animator and CharacterController2D.
+    private static T Character<T>(string name, float x) where T : MonoBehaviour, new()
+    {
+        var character = Make<T>(name, x);
+        character.gameObject.AddComponent<Animator>();
+        character.gameObject.AddComponent<CharacterController2D>();
+        return character;
+    }
+
+    // The runner, at x = 0, is also seen and hit: the chaser catches what is tagged "Player".
+    private static T Runner<T>() where T : MonoBehaviour, new()
+    {
+        var runner = Character<T>("Runner", 0);
+        runner.gameObject.tag = "Player";
+        runner.gameObject.AddComponent<Renderer>();
+        runner.gameObject.AddComponent<Collider2D>();
+        return runner;
+    }
 }
