@@ -223,8 +223,7 @@ public class PlayerManager : MonoBehaviour
                 {
                     _animator.Play(Animator.StringToHash("SlideNS"));
                 }
-
-                if (_controller.isGrounded)
+                else if (_controller.isGrounded)
                 {
                     if (!_animator.GetCurrentAnimatorStateInfo(0).IsName("SlideNS") && !jumping)
                     {

@@ -162,8 +162,7 @@ public class PlayerManagerDemo : MonoBehaviour
                 {
                     _animator.Play(Animator.StringToHash("SlideNS"));
                 }
-
-                if (_controller.isGrounded)
+                else if (_controller.isGrounded)
                 {
                     if (!_animator.GetCurrentAnimatorStateInfo(0).IsName("SlideNS") && !jumping)
                     {

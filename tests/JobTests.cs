@@ -78,6 +78,7 @@ public class JobTests
         host.Step("swipe:200");
         host.Step("wait:0.2");
         Assert.True(Runner(host).y > 1);
+        Assert.Equal("JumpNS", Host.State(host.player));
         host.Step("wait:1");
         Assert.Equal(0, Runner(host).y);
 
@@ -183,6 +184,9 @@ public class JobTests
         float stoppedAt = host.chaserDemo.transform.position.x;
         host.Step("wait:0.5");
         Assert.Equal(stoppedAt, host.chaserDemo.transform.position.x);
+
+        host = new Host("demo", "wait:0.1", "jump", "wait:0.2");
+        Assert.Equal("JumpNS", Host.State(host.playerDemo));
     }
 
     [Fact]
