@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 
 
 /// <summary>
@@ -53,7 +52,6 @@ public class PlayerManager : MonoBehaviour
     //private Player Position
     public Transform playerDefPosition;
 
-    private static Dictionary<string, int> kc;
     private bool jumping;
 
 	void Awake()
