@@ -106,9 +106,9 @@ public class LevelManager : MonoBehaviour
         MadLevelManager.MadLevelProfile.SetCompleted(MadLevelManager.MadLevel.currentLevelName, true);
     }
 
-    void EarnStar(string stars)
+    void EarnStar(string star)
     {
         // The string names a boolean stored under the current level's name.
-        MadLevelManager.MadLevelProfile.SetLevelBoolean( MadLevelManager.MadLevel.currentLevelName, stars, true);
+        MadLevelManager.MadLevelProfile.SetLevelBoolean( MadLevelManager.MadLevel.currentLevelName, star, true);
     }
 }
