@@ -162,12 +162,9 @@ public class PlayerManagerDemo : MonoBehaviour
                 {
                     _animator.Play(Animator.StringToHash("SlideNS"));
                 }
-                else if (_controller.isGrounded)
+                else if (!_animator.GetCurrentAnimatorStateInfo(0).IsName("SlideNS"))
                 {
-                    if (!_animator.GetCurrentAnimatorStateInfo(0).IsName("SlideNS") && !jumping)
-                    {
-                        _animator.Play(Animator.StringToHash("RunNS"));
-                    }
+                    _animator.Play(Animator.StringToHash("RunNS"));
                 }
             }
 
